@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Office.Interop.Excel;
 using PMRExceptions;
 
@@ -52,6 +53,47 @@ namespace PMRBoxAdapter
                 ExcelCtrl.s_ExcelCtrl.m_ColomnIndexEnd = ConfigurationCtrl.getCurrentEndCell_0();
                 ExcelCtrl.s_ExcelCtrl.m_LineIndexEnd = ConfigurationCtrl.getCurrentEndCell_1();
                 s_ExcelCtrl.m_isResetState = true;
+            }
+        }
+
+        public static void sendToExcel(string value)
+        {
+            try
+            {
+                if (s_ExcelCtrl == null)
+                {
+                    s_ExcelCtrl = new ExcelCtrl();
+                    reset();
+                }
+                s_ExcelCtrl.writeValue(value);
+            }
+            catch (Exception exc)
+            {
+                // The reading thread must go on: the next value is tried again.
+                Console.WriteLine("ExcelCtrl: " + exc.Message);
+            }
+        }
+
+        private void writeValue(string value)
+        {
+            if (m_xlApp == null)
+            {
+                m_xlApp = new Microsoft.Office.Interop.Excel.Application();
+                m_xlApp.Visible = true;
+                m_xlWorkBook = m_xlApp.Workbooks.Add(m_misValue);
+                m_xlWorkSheet = (Worksheet)m_xlWorkBook.Worksheets.get_Item(1);
+            }
+            if (m_LineIndex > m_LineIndexEnd)
+                throw new EndCellReachedException(m_LineIndex, m_ColomnIndex);
+
+            m_xlWorkSheet.Cells[m_LineIndex, m_ColomnIndex] = value;
+            m_isResetState = false;
+
+            // After the end column the next value goes to the start column of the next line.
+            if (++m_ColomnIndex > m_ColomnIndexEnd)
+            {
+                m_ColomnIndex = ConfigurationCtrl.getCurrentStartCell_0();
+                m_LineIndex++;
             }
         }
 

@@ -42,7 +42,7 @@ namespace PMRBoxAdapter
         {
             // Registry.GetValue returns null when the key itself is missing, so -1 means no trial
             // has been started under this key.
-            string strTemp = (string)Registry.GetValue(m_strKeyName, "Bin", "");
+            string strTemp = (string)Registry.GetValue(m_strKeyName, "Bin", null);
             if (strTemp == null)
                 return -1;
             // The stored value is fractional days since first start. For example, 3.6 rounds to 4,
@@ -56,7 +56,7 @@ namespace PMRBoxAdapter
         {
             // "Temp" holds the first-start time as local DateTime text. It is written once and
             // then only read, so it has to stay parseable with the same culture.
-            string strTemp = (string)Registry.GetValue(m_strKeyName, "Temp", "");
+            string strTemp = (string)Registry.GetValue(m_strKeyName, "Temp", null);
             if (strTemp == null)
             {
                 strTemp = DateTime.Now.ToString();

@@ -51,9 +51,9 @@ namespace PMRBoxAdapter
         {
             if (s_SerialPortCtrlDoCreate)
                 return;
-            s_SerialPortCtrlDoCreate = true;
             if (!s_bIsSimulator && ConfigurationCtrl.getComPort() == "")
                 return;
+            s_SerialPortCtrlDoCreate = true;
 
             if (s_SerialPortCtrl == null)
                 s_SerialPortCtrl = new SerialPortCtrl();
