@@ -91,7 +91,7 @@ namespace PMRBoxAdapter
         }
 
         /// <summary>
-        /// A null argument means read: a copy taken under the lock is returned. A non-null argument
+        /// A null argument means read: the value read under the lock is returned. A non-null argument
         /// stores the value and returns "".
         /// </summary>
         public static string getOrSetLastValue(string lastValues)
@@ -102,7 +102,7 @@ namespace PMRBoxAdapter
             lock (s_SerialPortCtrl.m_Lock)
             {
                 if (lastValues == null)
-                    strTemp = (new string(s_SerialPortCtrl.m_strLastInfos.ToCharArray()));
+                    strTemp = s_SerialPortCtrl.m_strLastInfos;
                 else
                     s_SerialPortCtrl.m_strLastInfos = lastValues;
             }
