@@ -58,7 +58,7 @@ namespace PMRBoxAdapter
             if (s_SerialPortCtrl == null)
                 s_SerialPortCtrl = new SerialPortCtrl();
             // A port that could not be opened is not kept, so the next call tries again.
-            if (!s_bIsSimulator && !s_SerialPortCtrl.m_serialPort.IsOpen)
+            if (!s_bIsSimulator && (s_SerialPortCtrl.m_serialPort == null || !s_SerialPortCtrl.m_serialPort.IsOpen))
             {
                 s_SerialPortCtrl = null;
                 s_SerialPortCtrlDoCreate = false;
